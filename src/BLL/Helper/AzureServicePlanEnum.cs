@@ -1,0 +1,7 @@
+namespace BLL.Helper
+{
+    public enum AzureServicePlanEnum
+    {
+        Plan1 = 1
+    }
+}

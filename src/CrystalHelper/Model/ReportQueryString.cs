@@ -1,0 +1,10 @@
+namespace CrystalHelper.Model
+{
+    public class ReportQueryString
+    {
+    }
+
+    public class CrystalReportModel
+    {
+    }
+}

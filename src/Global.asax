@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Api.Authorization_Net.WebApiApplication" Language="C#" %>
