@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using System.Net.Configuration;
 using System.Net.Mail;
 using System.Threading.Tasks;
 using DALTATO.Dapper;
@@ -17,6 +19,10 @@ namespace BLL.File
                 using (var message = new MailMessage { Subject = subject, Body = body, IsBodyHtml = true })
                 using (var client = new SmtpClient())
                 {
+                    // Mono's SmtpClient reads only the network settings of the configuration
+                    var settings = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+                    client.DeliveryMethod = settings.DeliveryMethod;
+                    client.PickupDirectoryLocation = settings.SpecifiedPickupDirectory.PickupDirectoryLocation;
                     to.ForEach(message.To.Add);
                     cc?.ForEach(message.CC.Add);
                     bcc?.ForEach(message.Bcc.Add);

@@ -15,7 +15,7 @@ INSERT INTO SecurityUser (SecurityUserCode, UserName, Password, Name, Arabic_Nam
  (8, 'direct', '{enc:Secret#8}', 'Direct Privilege', 'صلاحية مباشرة', 'direct@example.com', NULL, 2, 1, 1, 0, 0, 'en');
 INSERT INTO SecurityUserPasswordHistory (SecurityUserCode, Password) VALUES (7, '{enc:Used#Pass1}'), (7, '{enc:Used#Pass2}');
 INSERT INTO Location VALUES (1, 'Head office', 'المقر الرئيسي', 1), (2, 'Factory', 'المصنع', 0);
-INSERT INTO SecurityUserLocation (SecurityUserCode, LocationCode) VALUES (1, 1), (1, 2);
+INSERT INTO SecurityUserLocation (SecurityUserCode, LocationCode) VALUES (1, 1), (1, 2), (7, 2);
 INSERT INTO Divisions VALUES ('V1', 'Finance', 'المالية'), ('V2', 'Operations', 'العمليات');
 INSERT INTO Departments VALUES ('D1', 'Accounts', 'الحسابات', 'V1'), ('D2', 'Production', 'الإنتاج', 'V2');
 INSERT INTO Sections VALUES ('S1', 'Payables', 'الدائنون', 'D1'), ('S2', 'Receivables', 'المدينون', 'D1'), ('S3', 'Line A', 'الخط أ', 'D2');
