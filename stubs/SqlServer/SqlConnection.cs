@@ -105,7 +105,7 @@ namespace System.Data.SqlClient
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
         {
             sqlite.CommandText = Rewrite(CommandText);
-            return sqlite.ExecuteReader(behavior);
+            return new TSqlDataReader(sqlite.ExecuteReader(behavior));
         }
 
         protected override void Dispose(bool disposing)
@@ -160,6 +160,68 @@ namespace System.Data.SqlClient
                     return i;
             }
             return sql.Length;
+        }
+    }
+
+    // SQLite types each value, not each column: a DECIMAL column gives decimals in every row, as on SQL Server
+    internal class TSqlDataReader : DbDataReader
+    {
+        private readonly SqliteDataReader sqlite;
+
+        public TSqlDataReader(SqliteDataReader sqlite)
+        {
+            this.sqlite = sqlite;
+        }
+
+        private bool IsDecimal(int ordinal) =>
+            Regex.IsMatch(sqlite.GetDataTypeName(ordinal), @"^(DECIMAL|NUMERIC|MONEY)", RegexOptions.IgnoreCase);
+
+        public override Type GetFieldType(int ordinal) => IsDecimal(ordinal) ? typeof(decimal) : sqlite.GetFieldType(ordinal);
+
+        public override object GetValue(int ordinal) =>
+            IsDecimal(ordinal) && !sqlite.IsDBNull(ordinal) ? sqlite.GetDecimal(ordinal) : sqlite.GetValue(ordinal);
+
+        public override object this[int ordinal] => GetValue(ordinal);
+        public override object this[string name] => GetValue(GetOrdinal(name));
+        public override int Depth => sqlite.Depth;
+        public override int FieldCount => sqlite.FieldCount;
+        public override bool HasRows => sqlite.HasRows;
+        public override bool IsClosed => sqlite.IsClosed;
+        public override int RecordsAffected => sqlite.RecordsAffected;
+        public override bool GetBoolean(int ordinal) => sqlite.GetBoolean(ordinal);
+        public override byte GetByte(int ordinal) => sqlite.GetByte(ordinal);
+        public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) => sqlite.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length);
+        public override char GetChar(int ordinal) => sqlite.GetChar(ordinal);
+        public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) => sqlite.GetChars(ordinal, dataOffset, buffer, bufferOffset, length);
+        public override string GetDataTypeName(int ordinal) => sqlite.GetDataTypeName(ordinal);
+        public override DateTime GetDateTime(int ordinal) => sqlite.GetDateTime(ordinal);
+        public override decimal GetDecimal(int ordinal) => sqlite.GetDecimal(ordinal);
+        public override double GetDouble(int ordinal) => sqlite.GetDouble(ordinal);
+        public override Collections.IEnumerator GetEnumerator() => new DbEnumerator(this);
+        public override float GetFloat(int ordinal) => sqlite.GetFloat(ordinal);
+        public override Guid GetGuid(int ordinal) => sqlite.GetGuid(ordinal);
+        public override short GetInt16(int ordinal) => sqlite.GetInt16(ordinal);
+        public override int GetInt32(int ordinal) => sqlite.GetInt32(ordinal);
+        public override long GetInt64(int ordinal) => sqlite.GetInt64(ordinal);
+        public override string GetName(int ordinal) => sqlite.GetName(ordinal);
+        public override int GetOrdinal(string name) => sqlite.GetOrdinal(name);
+        public override string GetString(int ordinal) => sqlite.GetString(ordinal);
+        public override int GetValues(object[] values)
+        {
+            var count = Math.Min(values.Length, FieldCount);
+            for (var i = 0; i < count; i++)
+                values[i] = GetValue(i);
+            return count;
+        }
+        public override bool IsDBNull(int ordinal) => sqlite.IsDBNull(ordinal);
+        public override bool NextResult() => sqlite.NextResult();
+        public override bool Read() => sqlite.Read();
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                sqlite.Dispose();
+            base.Dispose(disposing);
         }
     }
 }

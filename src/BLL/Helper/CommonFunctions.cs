@@ -15,27 +15,31 @@ namespace BLL.Helper
             return ConnectionStringData.CheckConnectionStringValid(ConnectionManager.BranchConnectionString);
         }
 
-        // base64 of the employee's image file, empty when missing
+        // base64 of the employee's image file (.png when the name has none), empty when missing
         public static string GetImagesUserNotAzure(string file)
         {
-            var path = Path.Combine(ConfigurationManager.AppSettings["EmployeeImagesPhysicalPath"], file);
+            var path = Path.Combine(ConfigurationManager.AppSettings["EmployeeImagesPhysicalPath"], WithExtension(file));
             return System.IO.File.Exists(path) ? Convert.ToBase64String(System.IO.File.ReadAllBytes(path)) : string.Empty;
         }
 
-        public static async Task<string> GetImagesUserAzure(string name)
+        public static Task<string> GetImagesUserAzure(string name)
         {
-            if (string.IsNullOrEmpty(Path.GetExtension(name)))
-                name += ".png";
             try
             {
-                var bytes = await new AzureStorageManagement(AzureServicePlanEnum.Plan1).ReadFile(name);
-                return Convert.ToBase64String(bytes);
+                return Task.FromResult(Convert.ToBase64String(ReadBlob(WithExtension(name))));
             }
             catch (Azure.RequestFailedException ex) when (ex.Status == 404)
             {
-                return string.Empty;
+                return Task.FromResult(string.Empty);
             }
         }
+
+        private static string WithExtension(string name) => string.IsNullOrEmpty(Path.GetExtension(name)) ? name + ".png" : name;
+
+        // read before the request goes on: Mono's System.Web loses HttpContext.Current, which the callers
+        // and ConnectionManager read, after an await that completes on another thread
+        private static byte[] ReadBlob(string name) =>
+            Task.Run(() => new AzureStorageManagement(AzureServicePlanEnum.Plan1).ReadFile(name)).GetAwaiter().GetResult();
 
         // the branch's logo, read as the client logo is read: from blob storage or the ERP folder
         public static string GetBranchLogo()
@@ -47,11 +51,11 @@ namespace BLL.Helper
             try
             {
                 var bytes = isAzure
-                    ? Task.Run(() => new AzureStorageManagement(AzureServicePlanEnum.Plan1).ReadFile(logo)).Result
+                    ? ReadBlob(logo)
                     : new LocalStorageManagement().ReadFile(Path.Combine(ConfigurationManager.AppSettings["ErpPhysicalPath"] + "Images\\", logo));
                 return Convert.ToBase64String(bytes);
             }
-            catch (Exception ex) when (ex is IOException || ex is AggregateException)
+            catch (Exception ex) when (ex is IOException || (ex as Azure.RequestFailedException)?.Status == 404)
             {
                 return string.Empty;
             }
