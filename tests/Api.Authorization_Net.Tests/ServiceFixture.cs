@@ -105,6 +105,15 @@ namespace Api.Authorization_Net.Tests
         public static Task<Response> Get(string path, string token = null, int? actionBy = null, string lang = null) =>
             Send(HttpMethod.Get, path, null, token, actionBy, lang: lang);
 
+        private static string ahmedToken;
+
+        // a Home route as user 1 (ahmed) calls it
+        public static async Task<Response> Home(string path, string lang = null) =>
+            await Get("Home/" + path, ahmedToken ?? (ahmedToken = await Token("ahmed", "Secret#1")), 1, lang);
+
+        public static async Task<Response> PostHome(string path, object body) =>
+            await Send(HttpMethod.Post, "Home/" + path, body, ahmedToken ?? (ahmedToken = await Token("ahmed", "Secret#1")), 1);
+
         public static async Task<string> Token(string userName, string password)
         {
             var response = await Get($"Login/GetToken?userName={userName}&password={Uri.EscapeDataString(password)}");
