@@ -29,6 +29,8 @@ namespace BLL.Authorization_Net
         // dates are passed as days, so that a date column compares with them as text and as date
         private static string Day(DateTime? date) => date?.ToString("yyyy-MM-dd");
 
+        private static string YearStart(int? year) => year.HasValue ? Day(new DateTime(year.Value, 1, 1)) : null;
+
         private static DateTime MonthStart => new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
 
         private List<T> Query<T>(string sql, object param = null, string cs = null)
@@ -399,8 +401,8 @@ namespace BLL.Authorization_Net
                 {
                     EmployeeCode = employeeCode,
                     VacationCodes = vacationCodes,
-                    FromDate = year.HasValue ? Day(new DateTime(year.Value, 1, 1)) : null,
-                    ToDate = year.HasValue ? Day(new DateTime(year.Value + 1, 1, 1)) : null
+                    FromDate = YearStart(year),
+                    ToDate = YearStart(year + 1)
                 }));
         }
 
@@ -423,8 +425,8 @@ namespace BLL.Authorization_Net
                 {
                     EmployeeCode = employeeCode,
                     TimePermissionTypeCode = timePermissionTypeCode,
-                    FromDate = year.HasValue ? Day(new DateTime(year.Value, 1, 1)) : null,
-                    ToDate = year.HasValue ? Day(new DateTime(year.Value + 1, 1, 1)) : null
+                    FromDate = YearStart(year),
+                    ToDate = YearStart(year + 1)
                 }));
         }
 
