@@ -28,7 +28,7 @@ namespace Api.Authorization_Net.Tests
         public ServiceFixture()
         {
             Directory.CreateDirectory(AppData);
-            foreach (var folder in new[] { Path.Combine(AppData, "EmployeesImage"), MailFolder })
+            foreach (var folder in new[] { Path.Combine(AppData, "EmployeesImage"), Path.Combine(Root, ".host", "azurite"), MailFolder })
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
             CreateDatabase("ErpClient", "ErpClient");
