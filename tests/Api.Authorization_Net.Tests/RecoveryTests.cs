@@ -12,9 +12,13 @@ namespace Api.Authorization_Net.Tests
     [Collection("service")]
     public class RecoveryTests
     {
-        private static Task<Response> Reset(string userName, string password, object answers = null) =>
-            Send(HttpMethod.Post, "Login/ForgotPasswordUser", Newtonsoft.Json.Linq.JObject.FromObject(answers ?? new { })
-                .Also(o => { o["UserName"] = userName; o["Password"] = password; o["ConfirmPassword"] = password; }));
+        private static Task<Response> Reset(string userName, string password, object answers = null)
+        {
+            var body = Newtonsoft.Json.Linq.JObject.FromObject(answers ?? new { });
+            body["UserName"] = userName;
+            body["Password"] = body["ConfirmPassword"] = password;
+            return Send(HttpMethod.Post, "Login/ForgotPasswordUser", body);
+        }
 
         [Fact]
         public async Task ForgottenPasswordIsResetThroughTheMailedCode()
@@ -73,15 +77,6 @@ namespace Api.Authorization_Net.Tests
             Assert.Equal("Password must not be one of the last 2 passwords", (await Reset("ahmed", "Older#1", answers)).Message);
             var mismatch = await Send(HttpMethod.Post, "Login/ForgotPasswordUser", new { UserName = "ahmed", Password = "A#1", ConfirmPassword = "B#1" });
             Assert.Equal("Confirm password must match password", mismatch.Message);
-        }
-    }
-
-    internal static class ObjectExtensions
-    {
-        public static T Also<T>(this T value, Action<T> action)
-        {
-            action(value);
-            return value;
         }
     }
 }
