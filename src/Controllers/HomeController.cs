@@ -525,7 +525,7 @@ namespace Api.Authorization_Net.Controllers
 
                 using (MemoryStream stream = new MemoryStream(bytes))
                 {
-                    localStorage.UPLoadFiles(stream, Path.Combine(employeeImagesPath, updateEmployeeImageDto.EmployeeCode.ToString() + ".png"));
+                    localStorage.UPLoadFiles(stream, Path.Combine(employeeImagesPath, employeeImage));
                 }
             }
             return Request.CreateResponse(HttpStatusCode.OK, true);

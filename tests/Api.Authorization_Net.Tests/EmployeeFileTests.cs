@@ -33,12 +33,16 @@ namespace Api.Authorization_Net.Tests
             Sql("Branch1", $"UPDATE ConfigParameter SET ConfigValue = '{isAzure}' WHERE ConfigKey = 'IsAzure';");
             try
             {
-                Assert.Equal(Placeholder, (string)(await Home("GetUserImage?employeeCode=100")).Json);
-                Assert.True((bool)(await PostHome("UpdateEmployeeImage", new { EmployeeCode = 100, EmployeeImage = "AQIDBA==" })).Json);
-                Assert.Equal("AQIDBA==", (string)(await Home("GetUserImage?employeeCode=100")).Json);
-                Assert.Equal("AQIDBA==", (string)(await Home("GetGeneralInformation?employeeCode=100")).Json["UserImage"]);
-                Assert.True((bool)(await Home("RemoveEmployeeImage?employeeCode=100")).Json);
-                Assert.Equal(Placeholder, (string)(await Home("GetUserImage?employeeCode=100")).Json);
+                // 101 has an EmployeeGuide file name, 100 has none
+                foreach (var code in new[] { 100, 101 })
+                {
+                    Assert.Equal(Placeholder, (string)(await Home($"GetUserImage?employeeCode={code}")).Json);
+                    Assert.True((bool)(await PostHome("UpdateEmployeeImage", new { EmployeeCode = code, EmployeeImage = "AQIDBA==" })).Json);
+                    Assert.Equal("AQIDBA==", (string)(await Home($"GetUserImage?employeeCode={code}")).Json);
+                    Assert.Equal("AQIDBA==", (string)(await Home($"GetGeneralInformation?employeeCode={code}")).Json["UserImage"]);
+                    Assert.True((bool)(await Home($"RemoveEmployeeImage?employeeCode={code}")).Json);
+                    Assert.Equal(Placeholder, (string)(await Home($"GetUserImage?employeeCode={code}")).Json);
+                }
             }
             finally
             {
