@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -105,7 +106,7 @@ namespace Api.Authorization_Net.Controllers
                 else
                     contract.Add(homeRepository.GetEmployeeContract(employeeCode));
 
-                if (contract == null)
+                if (contract.All(c => c == null))
                     return Request.CreateResponse(HttpStatusCode.NotFound, AuthorizationRes.MsgNoDataExist);
 
                 return Request.CreateResponse(HttpStatusCode.OK, contract);

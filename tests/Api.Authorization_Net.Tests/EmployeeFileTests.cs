@@ -72,10 +72,13 @@ namespace Api.Authorization_Net.Tests
         public async Task ContractOrAllSubContracts()
         {
             Assert.Equal(new[] { "Permanent" }, (await Home("ContractInformation?employeeCode=100")).Json.Select(c => (string)c["ContractType"]));
+            Assert.Equal("No data exist", (await Home("ContractInformation?employeeCode=999")).Message);
             Sql("Branch1", "UPDATE ConfigParameter SET ConfigValue = 'true' WHERE ConfigKey = 'ShowEmployeesSubContracts';");
             try
             {
                 Assert.Equal(new[] { "Project X", "Project Y" }, (await Home("ContractInformation?employeeCode=100")).Json.Select(c => (string)c["ContractType"]));
+                var none = await Home("ContractInformation?employeeCode=999");
+                Assert.Equal(HttpStatusCode.NotFound + " No data exist", $"{none.Status} {none.Message}");
             }
             finally
             {
