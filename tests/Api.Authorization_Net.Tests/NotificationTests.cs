@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using Xunit;
 using static Api.Authorization_Net.Tests.ServiceFixture;
@@ -48,6 +49,9 @@ namespace Api.Authorization_Net.Tests
         {
             await PostHome("AddMobileDashboardOrder", new[] { new { DashboardItemCode = 3, OrderNo = 1 } });
             Assert.Equal(2, (int)(await PostHome("AddMobileDashboardOrder", new[] { new { DashboardItemCode = 5, OrderNo = 2 }, new { DashboardItemCode = 4, OrderNo = 1 } })).Json);
+            Assert.Equal(new[] { 4, 5 }, (await Home("GetMobileDashboardOrder")).Json.Select(o => (int)o["DashboardItemCode"]));
+            // a body that is not a list is refused and leaves the order as it was
+            Assert.Equal(HttpStatusCode.NotAcceptable, (await PostHome("AddMobileDashboardOrder", new { DashboardItemCode = 9, OrderNo = 1 })).Status);
             Assert.Equal(new[] { 4, 5 }, (await Home("GetMobileDashboardOrder")).Json.Select(o => (int)o["DashboardItemCode"]));
         }
 

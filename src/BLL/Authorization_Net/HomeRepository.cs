@@ -529,9 +529,9 @@ namespace BLL.Authorization_Net
         // replaces the user's dashboard order
         public int AddMobileDashboardOrder(List<MobileDashboardOrderModel> mobileDashboardOrders, int securityUserCode)
         {
+            var rows = mobileDashboardOrders.Select(o => new { SecurityUserCode = securityUserCode, o.DashboardItemCode, o.OrderNo }).ToList();
             Execute("DELETE FROM MobileDashboardOrder WHERE SecurityUserCode = @SecurityUserCode", new { SecurityUserCode = securityUserCode });
-            return Execute("INSERT INTO MobileDashboardOrder (SecurityUserCode, DashboardItemCode, OrderNo) VALUES (@SecurityUserCode, @DashboardItemCode, @OrderNo)",
-                mobileDashboardOrders.Select(o => new { SecurityUserCode = securityUserCode, o.DashboardItemCode, o.OrderNo }).ToList());
+            return Execute("INSERT INTO MobileDashboardOrder (SecurityUserCode, DashboardItemCode, OrderNo) VALUES (@SecurityUserCode, @DashboardItemCode, @OrderNo)", rows);
         }
 
         public List<MobileDashboardOrderModel> GetMobileDashboardOrder(int securityUserCode)
