@@ -572,7 +572,7 @@ namespace BLL.Authorization_Net
                 IsMainLocation = location.IsMainLocation,
                 UserAuthorityLst = userAuthorityLst,
                 UserAuthorityCode = userAuthorityLst.FirstOrDefault(p => p.IsDefault)?.AuthorityCode ?? 0,
-                UserAuthorities = GetUserAuthoritiesByLocation(securityUserCode, locationCode)
+                UserAuthorities = userAuthorityLst.Select(a => a.AuthorityCode).ToList()
             };
         }
         #endregion
