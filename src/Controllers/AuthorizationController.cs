@@ -32,7 +32,7 @@ namespace Api.Authorization_Net.Controllers
 		[ResponseType(typeof(BranchModel))]
         public List<BranchModel> GetBranches(int clientCode, string serverName, string databaseName)
         {
-            string dbMasterConnectionString = ConnectionStringData.GetConnectionString(null, serverName, databaseName);
+            string dbMasterConnectionString = ConnectionManager.ErpClientConnectionString;
             ConnectionStringData.CheckConnectionStringValid(dbMasterConnectionString);
 
             string query = "SELECT NameAr as Arabic_Name, * FROM [dbo].[Branches] WHERE IsVisible = 1 AND ClientCode = @ClientCode";

@@ -23,6 +23,8 @@ namespace Api.Authorization_Net.Tests
 
             Assert.Equal(new[] { "Branch1", "Branch2" }, response.Json.Select(b => (string)b["DatabaseName"]).ToArray());
             Assert.Equal("القاهرة", (string)response.Json[0]["Arabic_Name"]);
+            // the configured client database, whatever server and database the request names
+            Assert.Equal("Branch2", (string)(await Get("Authorization/GetBranches?clientCode=1&serverName=elsewhere&databaseName=Branch1")).Json[1]["DatabaseName"]);
         }
 
         [Fact]
