@@ -92,7 +92,7 @@ namespace Api.Authorization_Net.Controllers
                 {
                     // Fetch Server IP Address or Domain:
                     string LDAP_serverIP = ConfigurationManager.AppSettings["ServerDomainName"].ToString(); // Like: "192.168.0.1"
-                    LdapConnection LDAP_connection = new LdapConnection(new LdapDirectoryIdentifier(LDAP_serverIP, false, false));
+                    using LdapConnection LDAP_connection = new LdapConnection(new LdapDirectoryIdentifier(LDAP_serverIP, false, false));
                     NetworkCredential LDAP_networkCredential = new NetworkCredential(userName, password, Environment.UserDomainName); //YourDomainName
                     LDAP_connection.Credential = LDAP_networkCredential;
                     LDAP_connection.AuthType = AuthType.Negotiate;
@@ -206,7 +206,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception e)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, e);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, e.Message);
             }
 
 
@@ -437,7 +437,7 @@ namespace Api.Authorization_Net.Controllers
 
                 if (!locationCode.HasValue || !userLocations.Any(p => p.LocationCode == (int?)locationCode))
                 {
-                    locationCode = (byte?)(userLocations.FirstOrDefault(p => p.IsMainLocation)?.LocationCode ?? userLocations.FirstOrDefault().LocationCode);
+                    locationCode = (byte?)(userLocations.FirstOrDefault(p => p.IsMainLocation)?.LocationCode ?? userLocations.FirstOrDefault()?.LocationCode ?? 0);
 
 
                 }
@@ -445,7 +445,7 @@ namespace Api.Authorization_Net.Controllers
 
 
                 loggedUser.LocationCode = locationCode.GetValueOrDefault();
-                loggedUser.IsMainLocation = loggedUser.UserLocations.First(p => p.LocationCode == (int?)locationCode).IsMainLocation;
+                loggedUser.IsMainLocation = loggedUser.UserLocations.FirstOrDefault(p => p.LocationCode == (int?)locationCode)?.IsMainLocation ?? false;
 
 
                 if (licensedAppModules.Where(p => p == 2)?.Any() ?? false)
@@ -562,7 +562,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception e)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, e);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, e.Message);
             }
         }
 
@@ -585,7 +585,8 @@ namespace Api.Authorization_Net.Controllers
                 var userParam = new Dictionary<string, dynamic> { { "userName", userName } };
 
                 var securityUser = DapperDataLayer.Query<SecurityUserModel>(ConnectionManager.BranchConnectionString, userSql, userParam).FirstOrDefault();
-
+                if (securityUser == null)
+                    return Request.CreateResponse(HttpStatusCode.NotAcceptable, CommonRes.InvalidUserNameMessage);
 
                 var homeRepository = new HomeRepository(ConnectionManager.BranchConnectionString, (int)CommonConfiguration.CurrentLanguage);
 
@@ -598,7 +599,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception e)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, e);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, e.Message);
             }
         }
 
@@ -624,7 +625,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception ex)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, ex);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, ex.Message);
             }
         }
 
@@ -719,7 +720,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception ex)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, ex);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, ex.Message);
             }
 
         }
@@ -751,7 +752,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception ex)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, ex);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, ex.Message);
             }
         }
 
@@ -867,7 +868,7 @@ namespace Api.Authorization_Net.Controllers
             }
             catch (Exception ex)
             {
-                return Request.CreateResponse(HttpStatusCode.NotAcceptable, ex);
+                return Request.CreateErrorResponse(HttpStatusCode.NotAcceptable, ex.Message);
             }
 
         }

@@ -63,6 +63,10 @@ namespace Api.Authorization_Net.Tests
 
             var get = await Get("Login/Login?userName=ahmed&password=Secret%231");
             Assert.Equal("ahmed", (string)get.Json["UserName"]);
+            // sara has no location of her own
+            var sara = (await Get("Login/Login?userName=sara&password=Secret%232")).Json;
+            Assert.Equal(0, (int)sara["LocationCode"]);
+            Assert.False((bool)sara["IsMainLocation"]);
         }
 
         private static string TokenManagerName(string token) => Helper.TokenManager.ValidateToken(token);

@@ -54,6 +54,8 @@ namespace Api.Authorization_Net.Tests
             Assert.Equal("Invalid e-mail", (await Get("Login/ForgotPassword?userName=sara&email=other@example.com")).Message);
             Assert.Equal("Invalid verification code", (await Get("Login/CheckVercationCode?vercationCode=0&userName=sara")).Message);
             Assert.Equal("Invalid verification code", (await Get("Login/CheckVercationCode?vercationCode=12&userName=sara")).Message);
+            // a failure answers with its message alone
+            Assert.Single((await Send(HttpMethod.Post, "Login/ForgotPasswordUser")).Json);
         }
 
         [Fact]
