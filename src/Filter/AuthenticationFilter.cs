@@ -31,7 +31,7 @@ namespace Api.Authorization_Net.Filter
                 context.ErrorResult = new AuthantcationFaliuerMessage("Missing Authorization Header", request);
                 return;
             }
-            if (authorization.Scheme != "Bearer")
+            if (!string.Equals(authorization.Scheme, "Bearer", StringComparison.OrdinalIgnoreCase))
             {
                 context.ErrorResult = new AuthantcationFaliuerMessage("Invalid Authorization Schema", request);
                 return;
@@ -76,7 +76,7 @@ namespace Api.Authorization_Net.Filter
             var challange = result;
             if (challange.StatusCode == HttpStatusCode.Unauthorized)
             {
-                challange.Headers.WwwAuthenticate.Add(new AuthenticationHeaderValue("Basic", "realm=localhost"));
+                challange.Headers.WwwAuthenticate.Add(new AuthenticationHeaderValue("Bearer", "realm=localhost"));
             }
 
             context.Result = new ResponseMessageResult(challange);
