@@ -519,10 +519,10 @@ namespace Api.Authorization_Net.Controllers
 
                 LocalStorageManagement localStorage = new LocalStorageManagement();
 
+                byte[] bytes = Convert.FromBase64String(updateEmployeeImageDto.EmployeeImage);
+
                 if (!string.IsNullOrEmpty(employeeImage))
                     localStorage.DeleteFile(Path.Combine(employeeImagesPath, employeeImage));
-
-                byte[] bytes = Convert.FromBase64String(updateEmployeeImageDto.EmployeeImage);
 
                 using (MemoryStream stream = new MemoryStream(bytes))
                 {
