@@ -23,7 +23,6 @@ namespace Api.Authorization_Net.Filter
         public async Task AuthenticateAsync(HttpAuthenticationContext context, System.Threading.CancellationToken cancellationToken)
         {
             HttpRequestMessage request = context.Request;
-            string requestedToken = string.Empty;
             AuthenticationHeaderValue authorization = request.Headers.Authorization;
 
             if (authorization == null)
@@ -73,13 +72,12 @@ namespace Api.Authorization_Net.Filter
         public async Task ChallengeAsync(HttpAuthenticationChallengeContext context, System.Threading.CancellationToken cancellationToken)
         {
             var result = await context.Result.ExecuteAsync(cancellationToken);
-            var challange = result;
-            if (challange.StatusCode == HttpStatusCode.Unauthorized)
+            if (result.StatusCode == HttpStatusCode.Unauthorized)
             {
-                challange.Headers.WwwAuthenticate.Add(new AuthenticationHeaderValue("Bearer", "realm=localhost"));
+                result.Headers.WwwAuthenticate.Add(new AuthenticationHeaderValue("Bearer", "realm=localhost"));
             }
 
-            context.Result = new ResponseMessageResult(challange);
+            context.Result = new ResponseMessageResult(result);
         }
 
 
