@@ -1067,8 +1067,8 @@ namespace Api.Authorization_Net.Controllers
         [Route("ChangeLocation")]
         public HttpResponseMessage ChangeLocation(byte locationCode)
         {
-            HomeRepository commenRepository = new HomeRepository(ConnectionManager.BranchConnectionString, (short)CommonConfiguration.CurrentLanguage, "");
-            var result = commenRepository.ChangeLocation(locationCode, ConnectionManager.actionBy);
+            HomeRepository homeRepository = new HomeRepository(ConnectionManager.BranchConnectionString, (short)CommonConfiguration.CurrentLanguage, "");
+            var result = homeRepository.ChangeLocation(locationCode, ConnectionManager.actionBy);
             return Request.CreateResponse(HttpStatusCode.OK, result);
         }
 

@@ -151,7 +151,7 @@ namespace Api.Authorization_Net.Controllers
                     bool isHideGeneralInformationData = configDict.TryGetValue("HideGeneralInformationData", out var hide) ? bool.Parse(hide) : false;
                     
                     bool isHideTotalAttendanceDetail = configDict.TryGetValue("HideTotalAttendanceDetails", out var hideTotalAttendance) ? bool.Parse(hideTotalAttendance) : false;
-                    int isMonthOfEndYear = configDict.TryGetValue("WFMonthOfEndYear", out var MonthOfEndYear) ? int.Parse(MonthOfEndYear) : 12;
+                    int monthOfEndYear = configDict.TryGetValue("WFMonthOfEndYear", out var MonthOfEndYear) ? int.Parse(MonthOfEndYear) : 12;
 
                     bool isRoundSalaryDetailsToInteger = configDict.TryGetValue("RoundSalaryDetailsToInteger", out var RoundSalaryDetails) ? bool.Parse(RoundSalaryDetails) : false;
                     bool isDisplayEmployeeShortName = configDict.TryGetValue("DisplayEmployeeShortName", out var DisplayEmployeeShortName) ? bool.Parse(DisplayEmployeeShortName) : false;
@@ -179,7 +179,7 @@ namespace Api.Authorization_Net.Controllers
                     loggedUser.CountryCode = ConnectionManager.CountryCode;
                     loggedUser.HasWhatsAppService = !string.IsNullOrEmpty(HasWhatsAppService()) && Convert.ToBoolean(EncryptionManager.Decrypt(HasWhatsAppService()));
                     loggedUser.HideGeneralInformationData = isHideGeneralInformationData;
-                    loggedUser.MonthOfEndYear = isMonthOfEndYear;
+                    loggedUser.MonthOfEndYear = monthOfEndYear;
                     loggedUser.HideTotalAttendanceDetail = isHideTotalAttendanceDetail;
                     loggedUser.RoundSalaryDetailsToInteger = isRoundSalaryDetailsToInteger;
                     loggedUser.DisplayEmployeeShortName = isDisplayEmployeeShortName;
@@ -485,9 +485,9 @@ namespace Api.Authorization_Net.Controllers
 
             try
             {
-                HomeRepository gr = new HomeRepository(ConnectionManager.BranchConnectionString, (int)CommonConfiguration.CurrentLanguage);
-                bool isAzure = gr.IsAzure();
-                var empPath = gr.GetEmployeeGuideByEmployeeCode(loggedUser.EmployeeCode.GetValueOrDefault());
+                HomeRepository homeRepository = new HomeRepository(ConnectionManager.BranchConnectionString, (int)CommonConfiguration.CurrentLanguage);
+                bool isAzure = homeRepository.IsAzure();
+                var empPath = homeRepository.GetEmployeeGuideByEmployeeCode(loggedUser.EmployeeCode.GetValueOrDefault());
 
                 loggedUser.UserImage = isAzure ? await CommonFunctions.GetImagesUserAzure(empPath) :
             CommonFunctions.GetImagesUserNotAzure(empPath);
