@@ -38,7 +38,7 @@ namespace Api.Authorization_Net.Controllers
                     var empGuide = string.IsNullOrEmpty(general.EmployeeGuide) ? employeeCode.ToString() : general.EmployeeGuide;
                     var isAzure = homeRepository.IsAzure();
 
-                    general.UserImage = isAzure ? await CommonFunctions.GetImagesUserAzure(employeeCode.ToString()) : CommonFunctions.GetImagesUserNotAzure(empGuide.ToString());
+                    general.UserImage = isAzure ? await CommonFunctions.GetImagesUserAzure(employeeCode.ToString()) : CommonFunctions.GetImagesUserNotAzure(empGuide);
 
                     return Request.CreateResponse(HttpStatusCode.OK, general);
                 }

@@ -358,7 +358,7 @@ namespace Api.Authorization_Net.Controllers
             var userEmployeesFullOption = DapperDataLayer.Query<int>(ConnectionManager.BranchConnectionString, userEmployeesFullOptionSql).ToList();
             loggedUser.UserEmployeesFullOption = userEmployeesFullOption;
 
-            loggedUser.UserEmployeesFullOption.Add((int)loggedUser.EmployeeCode.GetValueOrDefault());
+            loggedUser.UserEmployeesFullOption.Add(loggedUser.EmployeeCode.GetValueOrDefault());
 
             var labelsNameSql = $"select * from LabelsName ";
 
@@ -419,7 +419,7 @@ namespace Api.Authorization_Net.Controllers
                 foreach (var privilegeCode in groupUserPrivileges)
                 {
                     var menuCode = securityUserPrivileges.Where(p => p.ID == privilegeCode).Select(p => p.SystemMenuCode).FirstOrDefault();
-                    var menuModules = systemMenuModules.Where(p => p.SystemMenuCode == (int?)menuCode).Select(p => p.AppModuleCode).ToList();
+                    var menuModules = systemMenuModules.Where(p => p.SystemMenuCode == menuCode).Select(p => p.AppModuleCode).ToList();
                     if (licensedAppModules.Any(p => menuModules.Contains(p)))
                     {
                         userPrivilegeModulesList.Add(privilegeCode);
@@ -435,7 +435,7 @@ namespace Api.Authorization_Net.Controllers
 
                 }
 
-                if (!locationCode.HasValue || !userLocations.Any(p => p.LocationCode == (int?)locationCode))
+                if (!locationCode.HasValue || !userLocations.Any(p => p.LocationCode == locationCode))
                 {
                     locationCode = (byte?)(userLocations.FirstOrDefault(p => p.IsMainLocation)?.LocationCode ?? userLocations.FirstOrDefault()?.LocationCode ?? 0);
 
@@ -445,7 +445,7 @@ namespace Api.Authorization_Net.Controllers
 
 
                 loggedUser.LocationCode = locationCode.GetValueOrDefault();
-                loggedUser.IsMainLocation = loggedUser.UserLocations.FirstOrDefault(p => p.LocationCode == (int?)locationCode)?.IsMainLocation ?? false;
+                loggedUser.IsMainLocation = loggedUser.UserLocations.FirstOrDefault(p => p.LocationCode == locationCode)?.IsMainLocation ?? false;
 
 
                 if (licensedAppModules.Where(p => p == 2)?.Any() ?? false)
@@ -612,9 +612,6 @@ namespace Api.Authorization_Net.Controllers
         {
             try
             {
-
-                var homeRepository = new HomeRepository(ConnectionManager.BranchConnectionString, (int)CommonConfiguration.CurrentLanguage);
-
 
                 var branchLogo = CommonFunctions.GetBranchLogo();
 
